@@ -122,6 +122,8 @@ public class UI_Game : UIBase
         // Starts at child 1, so the first child of SetCards is never treated as a row.
         for (int i = 1; i < setcards.childCount; i++)
         {
+            // "xuxian" is no row either, wherever game over has moved it.
+            if (setcards.GetChild(i).name == "xuxian") continue;
             Transform Cards = setcards.GetChild(i).Find("Cards");
             // Removes up to the last five cards of each row, walking backwards from the end. A row
             // with fewer cards is emptied.
@@ -529,6 +531,9 @@ public class UI_Game : UIBase
     {
         int cxNum = GetCheXiaoNum;
         int dropCount = GetDropCardCount;
+        // An ad button shows while its count is used up and an ad may top it up.
+        Shipin_CX.gameObject.SetActive(cxNum == 0 && cx_FillInAd);
+        ShiPin.gameObject.SetActive(dropCount == 0 && drop_FillInAd);
     }
 
     public void CheXiaoImageDeal(int num)
