@@ -30,9 +30,10 @@ public class TopLineManager : MonoBehaviour
         for (int i = 0; i < GameInf.MAXLine; i++)
         {
             var row = new List<int>();
-            for (int k = 0; k < Cards(i).childCount; k++)
+            Transform cards = Cards(i);
+            for (int k = 0; k < cards.childCount; k++)
             {
-                row.Add(Cards(i).GetChild(k).GetComponent<CardUI>().card.Num);
+                row.Add(cards.GetChild(k).GetComponent<CardUI>().card.Num);
             }
             rows.Add(row);
         }
