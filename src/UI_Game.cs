@@ -747,8 +747,8 @@ public class UI_Game : UIBase
         }
         else
         {
-            // A failed ad immediately requests another, repeating until one succeeds.
-            AndroidSDK.Instance.CAll_ShowInterstitialAd(ShiPinCXBoFang);
+            // A failed ad is asked for once more; if that fails too, the button stays for the player.
+            AndroidSDK.Instance.CAll_ShowInterstitialAd(watched => { if (watched) ShiPinCXBoFang(true); });
             AndroidSDK.Instance.ShowToast("点击广告,次数+1");
         }
     }
@@ -766,7 +766,7 @@ public class UI_Game : UIBase
         }
         else
         {
-            AndroidSDK.Instance.CAll_ShowVideoAd(ShiPinBoFang);
+            AndroidSDK.Instance.CAll_ShowVideoAd(watched => { if (watched) ShiPinBoFang(true); });
         }
     }
 

@@ -329,7 +329,7 @@ public class PlayScreenTests
     }
 
     [Fact]
-    public void Ads_top_up_a_drop_and_an_undo_retrying_until_watched()
+    public void Ads_top_up_a_drop_and_an_undo_retrying_once_when_not_watched()
     {
         Open();
         game.GetDropCardCount = 0;
@@ -345,6 +345,13 @@ public class PlayScreenTests
         Assert.True(Active(game.Shipin_CX));
         game.Shipin_CX.onClick.Invoke();
         Assert.Equal(1, game.GetCheXiaoNum);
+
+        game.GetDropCardCount = 0;
+        game.GetCheXiaoNum = 0;
+        AndroidSDK.Instance.unwatchedAds = 4;
+        game.ShiPin.onClick.Invoke();
+        game.Shipin_CX.onClick.Invoke();
+        Assert.Equal((0, 0, 0), (game.HowMangDropLefte, game.GetCheXiaoNum, AndroidSDK.Instance.unwatchedAds));
     }
 
     [Fact]
