@@ -847,9 +847,8 @@ public class UI_Game : UIBase
             BasicTween basic = emp.GetComponent<BasicTween>();
             basic.from = emp.position;
             basic.to = emp.position + new Vector3(0, CardSize.y * 0.3f, 0);
-            // Only the most recent popup is kept for DestoryMup to remove.
-            Destory_MupX123 = emp;
-            basic.OnFinshed = DestoryMup;
+            // Each popup's own tween hands that popup to DestoryMup.
+            basic.OnFinshed = () => { Destory_MupX123 = emp; DestoryMup(); };
             basic.Play();
 
             Text  text = emp.Find("BG/Text").GetComponent<Text>();

@@ -262,6 +262,11 @@ public class PlayScreenTests
         Assert.Equal(new Color(1, 0, 0), popup.Find("BG").GetComponent<Image>().color);
         Frames(5);
         Assert.Null(game.SetCards.Find("Line1/newMup"));
+        game.PlayMu_MoveUp(card, 2, new Color(1, 0, 0));
+        Frames(2);
+        game.PlayMu_MoveUp(card, 3, new Color(1, 0, 0));
+        Frames(5);
+        Assert.Null(game.SetCards.Find("Line1/newMup"));
     }
 
     [Fact]
