@@ -1113,6 +1113,7 @@ public class UI_Game : UIBase
     {
         startXCTime = false;
         startTrashTime = false;
+        CX_NoAD.SetActive(startXCTime);
         // Both countdowns restart from the full duration.
         XC_Time = AndroidSDK.Instance.propstime;
         Trash_Time = AndroidSDK.Instance.propstime;
