@@ -434,11 +434,10 @@ public class UI_Game : UIBase
         switch (Table.Instance().NowGameMode)
         {
             case GameMode.FiveLine:
-                // Fixed values here, while TranshCanInitialize uses GameDefind constants.
-                HowMangDropLefte = 3;
+                HowMangDropLefte = GameDefind.FiveLineCanDropCards;
                 break;
             case GameMode.FourLine:
-                HowMangDropLefte = 5;
+                HowMangDropLefte = GameDefind.FourLineCanDropCards;
                 break;
         }
 
