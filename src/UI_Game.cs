@@ -161,7 +161,7 @@ public class UI_Game : UIBase
     public void LevelUp()
     {
         GameObject go = Resources.Load<GameObject>("Effect/Effect_LeveUp01");
-        var LevelUpTarget = GameObject.Instantiate<GameObject>(go, transform);
+        GameObject.Instantiate<GameObject>(go, transform);
 
         // Experience and fill are zeroed here so Update's fill >= 1 check does not trigger a
         // second level-up on the next frame.
@@ -477,7 +477,6 @@ public class UI_Game : UIBase
                     ToumCard.position += new Vector3(0, GetComponentInChildren<Group>().space, 0);
                 }
 
-                Transform newCard = transform.Find("NewCards/Card");
                 CardUI cardComponent = lastone.GetComponent<CardUI>();
                 // The card's normal tween endpoints are saved here and restored in ReTweenFromTo
                 // once the undo flight ends.
@@ -814,13 +813,11 @@ public class UI_Game : UIBase
             {
                 case GameMode.FiveLine:
                     GameSave.Instance().GetNowSorce_five = value;
-                    string sq1 = PokesTool.HuanSuan(value);
-                    ChangeSorce(sq1);
+                    ChangeSorce(PokesTool.HuanSuan(value));
                     break;
                 case GameMode.FourLine:
                     GameSave.Instance().GetNowSorce_four = value;
-                    string sq2 = PokesTool.HuanSuan(value);
-                    ChangeSorce(sq2);
+                    ChangeSorce(PokesTool.HuanSuan(value));
                     break;
             }
         }
