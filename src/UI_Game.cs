@@ -101,10 +101,10 @@ public class UI_Game : UIBase
         // 获取当前等级所需要经验值
         GameSave.Instance().GetThisLeveMaxExperience = PokesTool.Get_LeveUpNeedExperience();
         // 计算目标经验值
-        int nowLeve = GameSave.Instance().GetThisLeveMaxExperience;
+        int thisLeveMaxExperience = GameSave.Instance().GetThisLeveMaxExperience;
         // value is a float, so this is a fraction, not integer division. For example, 150 of 600
         // needed gives a target fill of 0.25, which Update eases toward.
-        targetExperienceValue = value / nowLeve;
+        targetExperienceValue = value / thisLeveMaxExperience;
     }
 
     public void GoBackOnClick()
@@ -835,19 +835,19 @@ public class UI_Game : UIBase
         {
             // Only a combo of 2 or more shows the "X" popup. It floats up by 30% of a card's
             // height.
-            Transform emp = Instantiate(X123_Mu, Card.parent.parent);
-            emp.name = "newMup";
-            emp.Find("BG").GetComponent<Image>().color = co;
-            emp.position = Card.position;
-            emp.gameObject.SetActive(true);
-            BasicTween basic = emp.GetComponent<BasicTween>();
-            basic.from = emp.position;
-            basic.to = emp.position + new Vector3(0, CardSize.y * 0.3f, 0);
+            Transform mup = Instantiate(X123_Mu, Card.parent.parent);
+            mup.name = "newMup";
+            mup.Find("BG").GetComponent<Image>().color = co;
+            mup.position = Card.position;
+            mup.gameObject.SetActive(true);
+            BasicTween basic = mup.GetComponent<BasicTween>();
+            basic.from = mup.position;
+            basic.to = mup.position + new Vector3(0, CardSize.y * 0.3f, 0);
             // Each popup's own tween hands that popup to DestoryMup.
-            basic.OnFinshed = () => { Destory_MupX123 = emp; DestoryMup(); };
+            basic.OnFinshed = () => { Destory_MupX123 = mup; DestoryMup(); };
             basic.Play();
 
-            Text  text = emp.Find("BG/Text").GetComponent<Text>();
+            Text  text = mup.Find("BG/Text").GetComponent<Text>();
             text.text = "X" + Contine_Destory;
         }
     }
@@ -1089,9 +1089,9 @@ public class UI_Game : UIBase
         }
     }
 
-    public void Intisze(bool is_)
+    public void Intisze(bool is_succ)
     {
-        if (is_)
+        if (is_succ)
         {
         }
     }
